@@ -1,7 +1,6 @@
 using Godot;
 using HarmonyLib;
 using MegaCrit.Sts2.Core.Nodes;
-using MegaCrit.Sts2.Core.Runs;
 using BelleVan.BelleVanCode.I18n;
 
 namespace BelleVan.BelleVanCode.Ui.Debug;
