@@ -30,9 +30,9 @@ public static class DefaultEnable
     public static void Init()
     {
 
-        // Starts from a scan of all card models, then switches on the cards listed below; card
-        // names become the keys through nameof.
-        _customBorderDefaultEnabled = CardUtil.ScanAllCardModelsToStringBoolDict();
+        // Starts from a copy of the scan of all card models, so the scan cache stays all false, then
+        // switches on the cards listed below; card names become the keys through nameof.
+        _customBorderDefaultEnabled = new(CardUtil.ScanAllCardModelsToStringBoolDict());
         _customBorderDefaultEnabled[nameof(ConsumingShadow)] = true;
         _customBorderDefaultEnabled[nameof(CreativeAi)] = true;
         _customBorderDefaultEnabled[nameof(Supercritical)] = true;

@@ -18,10 +18,10 @@ public class CardSkinConfig : AbstractConfigSection
     public bool Enabled { get; private set; } = true;
 
     /// <summary>
-    /// Starts from CardUtil.StringBoolDictCache when it is present. That object may be shared, so
-    /// values loaded into one section can show up in others.
+    /// Starts from a copy of CardUtil.StringBoolDictCache when it is present, so values loaded into
+    /// one section never show up in others.
     /// </summary>
-    public Dictionary<string, bool> CardListConfig { get; private set; } = CardUtil.StringBoolDictCache ?? [];
+    public Dictionary<string, bool> CardListConfig { get; private set; } = new(CardUtil.StringBoolDictCache ?? []);
     public CardSkinConfig(JsonNode curNode) : base(curNode)
     {
      
@@ -32,11 +32,10 @@ public class CardSkinConfig : AbstractConfigSection
     {
         foreach (var keyValuePair in (JsonObject)SelfNode)
         {
-            // A value that does not parse as a bool counts as disabled. Add throws if that key is
-            // already in the starting map.
+            // A value that does not parse as a bool counts as disabled.
             if (!bool.TryParse(keyValuePair.Value?.ToString() ,out var value ))
             {
-                CardListConfig.Add(keyValuePair.Key,false);
+                CardListConfig[keyValuePair.Key] = false;
                 continue;
             }
 
