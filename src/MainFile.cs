@@ -55,6 +55,7 @@ public class MainFile : Node
         Logger.Info(I18n.LangHelper.Text("startup.patching"));
         // Patching comes last so patched card code finds config, texts and credits already loaded.
         new Harmony(ModId).PatchAll();
+        ((SceneTree)Engine.GetMainLoop()).Root.AddChild(new Ui.Debug.InputHandler());
 
         Logger.Info($"[{ModId}] {I18n.LangHelper.Format("startup.complete", ("modId", ModId))}");
     }
