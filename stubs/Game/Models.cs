@@ -17,7 +17,6 @@ namespace MegaCrit.Sts2.Core.Entities.Cards
 
     public enum CardRarity
     {
-        Basic,
         Common,
         Uncommon,
         Rare,

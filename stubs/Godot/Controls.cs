@@ -40,13 +40,11 @@ public class Control : CanvasItem
 
     public enum MouseFilterEnum
     {
-        Stop = 0,
         Ignore = 2
     }
 
     public enum LayoutPreset
     {
-        TopLeft = 0,
         BottomRight = 3,
         FullRect = 15
     }

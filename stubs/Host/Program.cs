@@ -77,12 +77,12 @@ void PrintCards()
     foreach (var card in game.GetChildren().OfType<NCard>())
     {
         Console.WriteLine(card.Model!.Id.Entry);
-        foreach (var part in card.GetChildren()[0].GetChildren().OfType<TextureRect>())
+        foreach (var part in card.GetChildren()[0].GetChildren().OfType<Control>())
         {
             var border = part.Name.ToString() == CardCustomBorderPatch.customBorderName
                 ? $" offsets left {part.OffsetLeft}, top {part.OffsetTop}, right {part.OffsetRight}, bottom {part.OffsetBottom}, scale {part.Scale}"
                 : "";
-            Console.WriteLine($"  {part.Name} visible {part.Visible}, texture {part.Texture?.ResourcePath ?? "none"}{border}");
+            Console.WriteLine($"  {part.Name} visible {part.Visible}, texture {(part as TextureRect)?.Texture?.ResourcePath ?? "none"}{border}");
         }
     }
 }
