@@ -31,8 +31,6 @@ public class CanvasItem : Node
 
 public class Control : CanvasItem
 {
-    private readonly Dictionary<string, object> _themeOverrides = [];
-
     public enum GrowDirection
     {
         Both = 2
@@ -107,11 +105,18 @@ public class Control : CanvasItem
 
     public void ResetSize() => Size = GetCombinedMinimumSize();
 
-    public void AddThemeFontSizeOverride(StringName name, int fontSize) => _themeOverrides[name.ToString()] = fontSize;
+    // Theme overrides only style the drawing, and nothing draws here.
+    public void AddThemeFontSizeOverride(StringName name, int fontSize)
+    {
+    }
 
-    public void AddThemeConstantOverride(StringName name, int constant) => _themeOverrides[name.ToString()] = constant;
+    public void AddThemeConstantOverride(StringName name, int constant)
+    {
+    }
 
-    public void AddThemeColorOverride(StringName name, Color color) => _themeOverrides[name.ToString()] = color;
+    public void AddThemeColorOverride(StringName name, Color color)
+    {
+    }
 }
 
 public class TextureRect : Control

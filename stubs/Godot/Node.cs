@@ -15,12 +15,6 @@ public class GodotObject : IDisposable
     protected internal virtual void RestoreGodotObjectData(Bridge.GodotSerializationInfo info)
     {
     }
-
-    public class SignalName;
-
-    public class MethodName;
-
-    public class PropertyName;
 }
 
 public class Node : GodotObject
@@ -107,11 +101,11 @@ public class Node : GodotObject
 
     private Node? FindChild(NodePath path) => _children.Find(child => child.Name.ToString() == path.ToString());
 
-    public new class SignalName : GodotObject.SignalName;
+    public class SignalName;
 
-    public new class MethodName : GodotObject.MethodName;
+    public class MethodName;
 
-    public new class PropertyName : GodotObject.PropertyName;
+    public class PropertyName;
 }
 
 public class MainLoop : GodotObject;
