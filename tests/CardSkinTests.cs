@@ -79,6 +79,11 @@ public sealed class CardSkinTests(ModFixture mod) : ModTest(mod)
 
         Assert.False(CardCustomBorderPatch.EnabledSkin!["Voltaic"]);
         Assert.False(CustomBorder("VOLTAIC").Visible);
+
+        // An empty file reads as an empty config: every section is missing and no card patch fails.
+        File.WriteAllText(ModFixture.ConfigPath, " ");
+        MainFile.ReloadRuntimeState("test");
+        Assert.Null(CardCustomBorderPatch.EnabledSkin);
     }
 
     [Fact]

@@ -54,7 +54,7 @@ public class ConfigManager
         var json = File.ReadAllText(FilePath);
         // JSON null or empty content gives an empty object, so lookups return defaults instead of
         // failing.
-        _root = JsonNode.Parse(json)?.AsObject() ?? new JsonObject();
+        _root = (string.IsNullOrWhiteSpace(json) ? null : JsonNode.Parse(json))?.AsObject() ?? new JsonObject();
     }
 
     public void ReLoad()
@@ -73,11 +73,18 @@ public class ConfigManager
     }
 
     /// <summary>
-    /// defaultValue is not used; a missing section depends on what JsonUtil.Get returns.
+    /// A missing section gives defaultValue, so the card patches skip their work instead of failing.
     /// </summary>
-    public T GetSection<T>(string path, T? defaultValue = default) where T : AbstractConfigSection
+    public T? GetSection<T>(string path, T? defaultValue = default) where T : AbstractConfigSection
     {
-        return JsonUtil.Get<T>(path, _root);
+        try
+        {
+            return JsonUtil.Get<T>(path, _root);
+        }
+        catch (JsonException)
+        {
+            return defaultValue;
+        }
     }
 
     public static JsonObject DefaultConfig()
