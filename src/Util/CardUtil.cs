@@ -161,8 +161,8 @@ internal static class CardUtil
 
         foreach (var node in tgt)
         {
-            // Matches cards whose model type is the given type or a base of it.
-            if (node.Model.GetType().IsAssignableFrom(cardModelType))
+            // Matches cards whose model type is the given type or derives from it.
+            if (cardModelType.IsAssignableFrom(node.Model.GetType()))
             {
                 typeof(NCard).GetMethod("Reload", BindingFlags.NonPublic | BindingFlags.Instance)?.Invoke(node, null);
             }
