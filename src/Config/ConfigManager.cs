@@ -93,7 +93,7 @@ public class ConfigManager
 
         var defaultEnabled = DefaultEnable.CustomBorderDefaultEnabled;
         obj.Add("card_custom_border_enabled",JsonSerializer.SerializeToNode(defaultEnabled));
-        obj.Add("card_portrait_replacment",JsonSerializer.SerializeToNode(DefaultEnable.PortraitReplaementDefaultEnabled));
+        obj.Add("card_portrait_replacment",JsonSerializer.SerializeToNode(DefaultEnable.PortraitReplacementDefaultEnabled));
 
         obj.Add("customBorderScaleX",JsonSerializer.SerializeToNode(1.15f));
         obj.Add("customBorderScaleY",JsonSerializer.SerializeToNode(1.12f));

@@ -12,7 +12,7 @@ namespace BelleVan.BelleVanCode.Data;
 public static class DefaultEnable
 {
     private static Dictionary<string, bool> _customBorderDefaultEnabled =  new();
-    private static Dictionary<string, bool> _portraittReplaceDefaultEnabled =  new();
+    private static Dictionary<string, bool> _portraitReplaceDefaultEnabled =  new();
     
     /// <summary>
     /// Both properties return a read-only view over the current dictionary, so callers cannot
@@ -20,8 +20,8 @@ public static class DefaultEnable
     /// </summary>
     public static ReadOnlyDictionary<string, bool> CustomBorderDefaultEnabled =>
         _customBorderDefaultEnabled.AsReadOnly();  
-    public static ReadOnlyDictionary<string, bool> PortraitReplaementDefaultEnabled =>
-        _portraittReplaceDefaultEnabled.AsReadOnly();  
+    public static ReadOnlyDictionary<string, bool> PortraitReplacementDefaultEnabled =>
+        _portraitReplaceDefaultEnabled.AsReadOnly();  
 
     /// <summary>
     /// Runs when the module loads, so the defaults exist before any other code reads them.
@@ -48,16 +48,16 @@ public static class DefaultEnable
         
         // Only the cards listed here get a portrait replacement entry; no scan fills in the other
         // cards.
-        _portraittReplaceDefaultEnabled[nameof(Smokestack)] = true;
-        _portraittReplaceDefaultEnabled[nameof(WhiteNoise)] = true;
-        _portraittReplaceDefaultEnabled[nameof(FlakCannon)] = true;
-        _portraittReplaceDefaultEnabled[nameof(Reboot)] = true;
-        _portraittReplaceDefaultEnabled[nameof(Defragment)] = true;
-        _portraittReplaceDefaultEnabled[nameof(SignalBoost)] = true;
-        _portraittReplaceDefaultEnabled[nameof(BigBang)] = true;
-        _portraittReplaceDefaultEnabled[nameof(ChildOfTheStars)] = true;
-        _portraittReplaceDefaultEnabled[nameof(DyingStar)] = true;
-        _portraittReplaceDefaultEnabled[nameof(Genesis)] = true;
-        _portraittReplaceDefaultEnabled[nameof(Guards)] = true;
+        _portraitReplaceDefaultEnabled[nameof(Smokestack)] = true;
+        _portraitReplaceDefaultEnabled[nameof(WhiteNoise)] = true;
+        _portraitReplaceDefaultEnabled[nameof(FlakCannon)] = true;
+        _portraitReplaceDefaultEnabled[nameof(Reboot)] = true;
+        _portraitReplaceDefaultEnabled[nameof(Defragment)] = true;
+        _portraitReplaceDefaultEnabled[nameof(SignalBoost)] = true;
+        _portraitReplaceDefaultEnabled[nameof(BigBang)] = true;
+        _portraitReplaceDefaultEnabled[nameof(ChildOfTheStars)] = true;
+        _portraitReplaceDefaultEnabled[nameof(DyingStar)] = true;
+        _portraitReplaceDefaultEnabled[nameof(Genesis)] = true;
+        _portraitReplaceDefaultEnabled[nameof(Guards)] = true;
     }
 }
