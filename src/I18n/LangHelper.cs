@@ -12,7 +12,7 @@ namespace BelleVan.BelleVanCode.I18n;
 internal static class LangHelper
 {
     private const string FallbackLanguage = "eng";
-    private const string ModelsTablePath = "res://BelleVan/localization";
+    private const string LocalizationPath = "res://BelleVan/localization";
 
     /// <summary>
     /// Both tables start empty and stay empty until the first lookup triggers a load.
@@ -72,7 +72,7 @@ internal static class LangHelper
 
     private static Dictionary<string, string> LoadTable(string language)
     {
-        var filePath = $"{ModelsTablePath}/{language}/strings.json";
+        var filePath = $"{LocalizationPath}/{language}/strings.json";
         if (!FileAccess.FileExists(filePath))
         {
             // A missing or unreadable file gives an empty table, so lookups fall through to
