@@ -41,11 +41,11 @@ public class MainFile : Node
         // Fills the card name and type caches that later card lookups rely on; the scan runs only
         // once per session.
         Dictionary<string, bool> StringBoolDict = CardUtil.ScanAllCardModelsToStringBoolDict();
-        Logger.Info($"{I18n.LangHelper.Format("startup.cards_scanned", ("count", StringBoolDict.Count))}");
-        Logger.Info($"{I18n.LangHelper.Format("startup.localization_loaded", ("language", LocManager.Instance?.Language ?? "eng"))}");
+        Logger.Info(I18n.LangHelper.Format("startup.cards_scanned", ("count", StringBoolDict.Count)));
+        Logger.Info(I18n.LangHelper.Format("startup.localization_loaded", ("language", LocManager.Instance?.Language ?? "eng")));
 
         Credits.ArtCreditsRegistry.Reload();
-        Logger.Info($"{I18n.LangHelper.Text("startup.credits_loaded")}");
+        Logger.Info(I18n.LangHelper.Text("startup.credits_loaded"));
         
         // A missing "debug" key makes Get throw, which aborts startup before patching.
         Debug = Config.Get<bool>("debug");

@@ -91,8 +91,7 @@ public class ConfigManager
     {
         var obj = new JsonObject();
 
-        var defaultEnabled = DefaultEnable.CustomBorderDefaultEnabled;
-        obj.Add("card_custom_border_enabled",JsonSerializer.SerializeToNode(defaultEnabled));
+        obj.Add("card_custom_border_enabled",JsonSerializer.SerializeToNode(DefaultEnable.CustomBorderDefaultEnabled));
         obj.Add("card_portrait_replacment",JsonSerializer.SerializeToNode(DefaultEnable.PortraitReplacementDefaultEnabled));
 
         obj.Add("customBorderScaleX",JsonSerializer.SerializeToNode(1.15f));

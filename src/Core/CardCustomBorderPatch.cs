@@ -21,8 +21,7 @@ public static class CardCustomBorderPatch
 {
     private static MethodBase TargetMethod()
     {
-        var method = typeof(NCard).GetMethod("Reload", BindingFlags.Instance | BindingFlags.NonPublic);
-        return method;
+        return typeof(NCard).GetMethod("Reload", BindingFlags.Instance | BindingFlags.NonPublic);
     }
     /// <summary>
     /// Child node name used to find the border on later reloads; changing it orphans borders

@@ -130,9 +130,7 @@ internal static class CardUtil
             return;
         }
 
-        var tgt = NodeUtil.FindNodesByType<NCard>(ins);
-
-        foreach (var node in tgt)
+        foreach (var node in NodeUtil.FindNodesByType<NCard>(ins))
         {
             // Calls NCard's private Reload; if no such method exists, the call does nothing
             // without an error.
@@ -157,9 +155,7 @@ internal static class CardUtil
             return;
         }
 
-        var tgt = NodeUtil.FindNodesByType<NCard>(ins);
-
-        foreach (var node in tgt)
+        foreach (var node in NodeUtil.FindNodesByType<NCard>(ins))
         {
             // Matches cards whose model type is the given type or derives from it.
             if (cardModelType.IsAssignableFrom(node.Model.GetType()))

@@ -20,8 +20,7 @@ public static  class AncientCardImageReplacementPatch
 {
     public static MethodBase? TargetMethod()
     {
-        var method = typeof(NCard).GetMethod("Reload", BindingFlags.Instance | BindingFlags.NonPublic);
-        return method;
+        return typeof(NCard).GetMethod("Reload", BindingFlags.Instance | BindingFlags.NonPublic);
     }
     /// <summary>
     /// Any failure while reading the section yields null, and the patch then leaves the card

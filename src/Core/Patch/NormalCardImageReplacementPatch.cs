@@ -16,8 +16,7 @@ public static class NormalCardImageReplacementPatch
 {
     private static MethodBase TargetMethod()
     {
-        var method = typeof(NCard).GetMethod("Reload", BindingFlags.Instance | BindingFlags.NonPublic);
-        return method;
+        return typeof(NCard).GetMethod("Reload", BindingFlags.Instance | BindingFlags.NonPublic);
     }
 
     public static System.Collections.Generic.Dictionary<string, bool>? EnabledSkin=>

@@ -233,7 +233,7 @@ internal static class InspectCardCreditsOverlay
 
         // Imported resources load first; raw-file loading below is the fallback for a PNG that was
         // not imported.
-        var resource = ResourceLoader.Load<Texture2D>(iconPath) as Texture2D;
+        var resource = ResourceLoader.Load<Texture2D>(iconPath);
         if (resource != null)
         {
             MainFile.Logger.Info(LangHelper.Format(
