@@ -24,7 +24,7 @@ public class MainFile : Node
     public const string ModId = "BelleVan";
 
     public static ConfigManager Config { get; private set; } =
-        new ConfigManager("BelleVan", "config.json");
+        new ConfigManager(ModId, "config.json");
 
     public static LoggerType Logger { get; } = new(ModId);
 
