@@ -72,20 +72,20 @@ public class MainFile : Node
         // new data.
         try
         {
-            // 1. Reload config from disk
+            // Reload config from disk
             Config.Load();
             Debug = Config.Get<bool>("debug");
             Logger.Info(I18n.LangHelper.Format("reload.config_loaded", ("path", Config.FilePath)));
 
-            // 2. Reload language pack from disk
+            // Reload language pack from disk
             I18n.LangHelper.Reload();
             Logger.Info(I18n.LangHelper.Format("reload.localization_loaded", ("language", LocManager.Instance?.Language ?? "eng")));
 
-            // 2.5 Reload credits display data
+            // Reload credits display data
             Credits.ArtCreditsRegistry.Reload();
             Logger.Info(I18n.LangHelper.Text("reload.credits_loaded"));
 
-            // 3. Force reload all NCard instances so skins pick up changes
+            // Force reload all NCard instances so skins pick up changes
             CardUtil.ForceReloadAllNCards();
             Logger.Info(I18n.LangHelper.Text("reload.cards_reloaded"));
 

@@ -18,7 +18,7 @@ namespace BelleVan.BelleVanCode.Util;
 /// </summary>
 internal static class CardUtil
 {
-    // 1. Reflection Metadata Cache
+    // Reflection metadata cache
     private static readonly FieldInfo? frameField = typeof(NCard).GetField("_frame", BindingFlags.Instance | BindingFlags.NonPublic);
     private static readonly FieldInfo? portraitBorderField = typeof(NCard).GetField("_portraitBorder", BindingFlags.Instance | BindingFlags.NonPublic);
     private static readonly FieldInfo? portraitField = typeof(NCard).GetField("_portrait", BindingFlags.Instance | BindingFlags.NonPublic);
