@@ -40,8 +40,8 @@ public class MainFile : Node
 
         // Fills the card name and type caches that later card lookups rely on; the scan runs only
         // once per session.
-        Dictionary<string, bool> StringBoolDict = CardUtil.ScanAllCardModelsToStringBoolDict();
-        Logger.Info(I18n.LangHelper.Format("startup.cards_scanned", ("count", StringBoolDict.Count)));
+        Dictionary<string, bool> scannedCards = CardUtil.ScanAllCardModelsToStringBoolDict();
+        Logger.Info(I18n.LangHelper.Format("startup.cards_scanned", ("count", scannedCards.Count)));
         Logger.Info(I18n.LangHelper.Format("startup.localization_loaded", ("language", LocManager.Instance?.Language ?? "eng")));
 
         Credits.ArtCreditsRegistry.Reload();
